@@ -35,7 +35,7 @@ public class GarageMenu : MonoBehaviour {
     {
         upgradeButtonGO = UpgradeButton.gameObject;
         buyButtonGO = buyButton.gameObject;
-        costText = buyButton.GetComponentInChildren<Text>();
+        costText = buyButton.GetComponentInChildren<Text>(true);
         curItem = PlayerData.instance.selectedCarId;
         OnArrowButtonDown(0);
         

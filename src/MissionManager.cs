@@ -23,8 +23,7 @@ public class MissionManager : MonoBehaviour
     private int curProggess;
 
     /// <summary>
-    /// Reward is added to, never reset, so a second win in the same session starts from the
-    /// previous total.
+    /// Base reward of a win, before the race and place terms.
     /// </summary>
     private int reward = 110;
     private int rewardStep = 30;
@@ -72,6 +71,12 @@ public class MissionManager : MonoBehaviour
            GameController.instance.player.SetActivePlayerRCC(true);
            GameController.instance.raceController.StartTimer();
            GameController.instance.gameMenu.SetResetButtonInMission();
+       };
+        // One lose handler for the mission timer, however often the race restarts.
+        GameController.instance.gameMenu.InGameTimer.TimeEnd += () =>
+       {
+           GameController.instance.gameMenu.SetLoseText("You have lost the track");
+           LoseMission();
        };
 
         SetCurrentMissionId(PlayerData.instance.selectedRaceId);
@@ -210,14 +215,6 @@ public class MissionManager : MonoBehaviour
     {
         isCrachCarsText = false;
 
-        // A handler is added on every call and never removed, so repeated restarts stack several
-        // lose callbacks on the same timer.
-        GameController.instance.gameMenu.InGameTimer.TimeEnd += () =>
-       {
-           GameController.instance.gameMenu.SetLoseText("You have lost the track");
-           LoseMission();
-       };
-
         if (thisMission.isNeedTimer)
         {
             GameController.instance.gameMenu.StartInGameTimer(thisMission.timerDuration, true);
@@ -309,7 +306,7 @@ public class MissionManager : MonoBehaviour
                 playerPos = 1;
             }
             //draw rewards
-            reward += rewardStep * PlayerData.instance.selectedRaceId - ((playerPos - 1) * 20);
+            int reward = this.reward + rewardStep * PlayerData.instance.selectedRaceId - ((playerPos - 1) * 20);
             PlayerData.instance.AddGold(reward);
             GameController.instance.gameMenu.SetRewardText(reward);
             CleanMission();
@@ -394,8 +391,8 @@ public class MissionManager : MonoBehaviour
         Debug.Log("Player lap info: " + GameController.instance.raceController.laps[0]);
         int lastBotIndex = -1;
         Transform lastBot;
-        // Starts at 1 and looks up laps by RacerId, since laps[0] is the player's lap count.
-        for (int i = 1; i < GameController.instance.raceController.bots.Length; i++)
+        // Looks up laps by RacerId, since laps[0] is the player's lap count.
+        for (int i = 0; i < GameController.instance.raceController.bots.Length; i++)
         {
             lastBot = GameController.instance.raceController.bots[i];
             lastBotIndex = lastBot.GetComponent<RacerId>().id;

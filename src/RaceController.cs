@@ -187,7 +187,13 @@ public class RaceController : MonoBehaviour
 	public int CalculatePlaceForBot(int botId)
 	{
 		int place = 1;
-		for (int i = 0; i < GameController.instance.raceController.botsCount; i++) {
+		Vector3 next = GameController.instance.missionManager.taskController.GetNextCheckPointPosition();
+		for (int i = 0; i < GameController.instance.raceController.botsCount + 1; i++) {
+			Transform other = i == 0 ? player : bots[i - 1];
+			if (i != botId + 1 && ((Vector3.Distance(bots[botId].position, next) > Vector3.Distance(other.position, next) && (getPoints[i] == getPoints[botId + 1]) && (laps[i] == laps[botId + 1]))
+				|| ((getPoints[i] > getPoints[botId + 1]) && (laps[i] == laps[botId + 1])) || (laps[i] > laps[botId + 1]))) {
+				place++;
+			}
 		}
 
 		return place;

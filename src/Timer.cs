@@ -85,9 +85,9 @@ public class Timer : MonoBehaviour
     {
         mI = startTime/60;
         m = mI.ToString();
-        // For 125 seconds, s is "5" and m is "2".
-        s = (startTime % 60).ToString();
-        timerText.text = s;
+        // For 125 seconds, s is "05" and m is "2", shown as 2:05.
+        s = (startTime % 60).ToString("00");
+        timerText.text = m + ":" + s;
     }
 
     //====================================================================

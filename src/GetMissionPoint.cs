@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GetMissionPoint : MonoBehaviour
+{
+    public int missionId;
+}

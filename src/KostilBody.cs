@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker on each player car.
+/// </summary>
+public class KostilBody : MonoBehaviour
+{
+}
