@@ -27,6 +27,7 @@ public class MenuController : MonoBehaviour {
 	public GameObject[] menus;
 	public GameObject rewardSpinGO;
 	public GameObject loadingScreenGO;
+	private Action onIncentivized;
 
 	/// <summary>
 	/// Both swipe actions start from an empty delegate, so invoking them never hits null before the
@@ -55,7 +56,7 @@ public class MenuController : MonoBehaviour {
         cameraStartPosition = Camera.main.transform.position;
         cameraStartRotation = Camera.main.transform.rotation;
         // Each rewarded ad grants 40 gold, except while the reward spin is showing.
-        MIBEVO_Show.IncentivizedComplited += delegate() {
+        MIBEVO_Show.IncentivizedComplited += onIncentivized = delegate() {
 			if(!rewardSpinGO.activeInHierarchy){
 				Data.gold += 40;
 			}
@@ -63,6 +64,11 @@ public class MenuController : MonoBehaviour {
 			upgradeMenu.UpdateGoldText();
 		};
 		StartCoroutine (CheckIncentivized());
+	}
+
+	// The ad network outlives the menu: a menu loaded again must not pay the reward twice.
+	void OnDestroy(){
+		MIBEVO_Show.IncentivizedComplited -= onIncentivized;
 	}
 	
 	private Vector3 startTouchPosition;

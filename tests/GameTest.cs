@@ -35,6 +35,22 @@ public abstract class GameTest : IDisposable
 			Play.Run(line);
 	}
 
+	/// <summary>From the menu to a race's start: tutorial closed, countdown over.</summary>
+	protected void StartRace(string raceType = "Career", int race = 0)
+	{
+		Do("click Canvas/StartMenu/StartButton", "click Canvas/SelectSteeringMenu/Wheel",
+			"click Canvas/SelectLocationMenu/" + raceType, "click Canvas/SelectLocationMenu/Location0",
+			"click Canvas/RaceMenu0/Races/Race" + race, "wait 0.5",
+			"click GameCanvas/Tutorial/TutorialPanel/CloseButton", "wait 3.5");
+	}
+
+	/// <summary>The player's car drives through these checkpoints of the track.</summary>
+	protected void Pass(int track, params int[] checkpoints)
+	{
+		foreach (int k in checkpoints)
+			Do("trigger Missions/Track" + track + "/Checkpoints/Checkpoint" + k + " Player/Car0");
+	}
+
 	protected GameObject Find(string path)
 	{
 		GameObject go = EngineHost.Find(path);

@@ -66,7 +66,7 @@ namespace UnityEngine
             var gs = new List<GameObject>();
             void Add(GameObject o) { gs.Add(o); foreach (var k in o.transform.kids) Add(k.gameObject); }
             Add(g);
-            foreach (var o in gs) foreach (var m in o.comps.OfType<MonoBehaviour>().ToArray()) if (quiet) m.cos.Clear(); else m.Off();
+            foreach (var o in gs) foreach (var m in o.comps.OfType<MonoBehaviour>().ToArray()) if (quiet) m.cos.Clear(); else { m.Off(); m.Call("OnDestroy"); }
             foreach (var o in gs) { o.destroyed = true; o.comps.ForEach(c => c.destroyed = true); all.Remove(o); }
             g.transform.p?.kids.Remove(g.transform);
         }
