@@ -148,6 +148,8 @@ public class MissionManager : MonoBehaviour
         Invoke("InvokedSetDeactiveBots", 1);
         //race initialize
         GameController.instance.raceController.Init();
+        // Init may change the lap count (knock-out), so the lap text is written after it.
+        GameController.instance.gameMenu.SetLapText(currentProgress + 1, thisMission.progressToFinish);
         GameController.instance.raceController.AddEnemySpeed(raceId);
     }
     private void InvokedSetDeactiveBots()
@@ -339,6 +341,7 @@ public class MissionManager : MonoBehaviour
     void CleanMission()
     {
 		 MIBEVO_Show.Instance.ShowNow();
+        GameController.instance.raceController.StopTimer();
         GameController.instance.gameMenu.InGameTimer.StopTimerForced();
         taskController.ActiveAllCheckpoints();
         DeactivateMissionObjects();

@@ -182,11 +182,12 @@ public class PlayerData : MonoBehaviour
             selectedRaceId = PlayerPrefs.GetInt("selectedRaceId");
             tutorialShow = PlayerPrefs.GetInt("tutorialShow") == 1 ? true : false;
 
-            // Only career and free counts are saved; knock-out progress is not read here.
+            // Career, free and knock-out counts are read per location.
             for (int i = 0; i < locations.Length; i++)
             {
                 locations[i].raceComplitedCount = PlayerPrefs.GetInt("locations" + i + "raceComplitedCount");
                 locations[i].raceFreeComplitedCount = PlayerPrefs.GetInt("locations" + i + "raceFreeComplitedCount");
+                locations[i].raceKnockOutComplitedCount = PlayerPrefs.GetInt("locations" + i + "raceKnockOutComplitedCount");
             }
             selectedLocation = PlayerPrefs.GetInt("selectedLocation");
         }
@@ -243,6 +244,7 @@ public class PlayerData : MonoBehaviour
         {
             PlayerPrefs.SetInt("locations" + i + "raceComplitedCount", locations[i].raceComplitedCount);
             PlayerPrefs.SetInt("locations" + i + "raceFreeComplitedCount", locations[i].raceFreeComplitedCount);
+            PlayerPrefs.SetInt("locations" + i + "raceKnockOutComplitedCount", locations[i].raceKnockOutComplitedCount);
         }
         PlayerPrefs.SetInt("selectedLocation", selectedLocation);
 

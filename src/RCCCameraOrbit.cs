@@ -237,6 +237,8 @@ public class RCCCameraOrbit : MonoBehaviour
 			}else{
 				isSetPositionNow = false;
 				isCanSetPosition = true;
+				// A drag drops the pending check, so the swing-back waits 5 s from the release.
+				CancelInvoke ("StartSetPosition");
 			}
 
 			// Calculating new rotation.

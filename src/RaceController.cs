@@ -206,6 +206,7 @@ public class RaceController : MonoBehaviour
     public void StartTimer()
     {
 		isTimerActive = true;
+		timer = 0;
 		if (PlayerData.instance.currentRaceType == PlayerData.RaceType.SINGLE_RIDE) {
 			isInvertTime = true;
 		}

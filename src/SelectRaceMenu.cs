@@ -58,12 +58,13 @@ public class SelectRaceMenu : MonoBehaviour
                 // overlay.
                 elements[i].transform.GetChild(1).GetChild(0).GetComponent<Image>().color = Color.white;
                 elements[i].transform.GetChild(2).gameObject.SetActive(false);
+                elements[i].GetComponent<Button>().interactable = true;
             }
             else
             {
-                // Buttons are only ever disabled here, never re-enabled, so a locked button stays
-                // locked while this object lives.
+                // Each opening locks again what the race type and location now leave closed.
                 elements[i].GetComponent<Button>().interactable = false;
+                elements[i].transform.GetChild(2).gameObject.SetActive(true);
             }
         }
 

@@ -177,7 +177,7 @@ namespace UnityEngine
         public static bool HasKey(string k) => D.ContainsKey(k);
         public static int GetInt(string k) => D.TryGetValue(k, out var v) ? v : 0;
         public static void SetInt(string k, int v) => D[k] = v;
-        public static void DeleteAll() => D.Clear();
+        public static void DeleteAll() { D.Clear(); File.Delete(path); }
         public static void Save() => File.WriteAllLines(path, D.Select(p => p.Key + "=" + p.Value));
     }
 

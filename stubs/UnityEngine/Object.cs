@@ -86,7 +86,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator e) => Begin(e, false);
         Coroutine Begin(IEnumerator e, bool inv) { var c = new Coroutine { e = e, inv = inv }; if (c.Step()) cos.Add(c); return c; }
         public void StopCoroutine(Coroutine c) => cos.Remove(c);
-        public void Invoke(string n, float s) => Begin(Later(n, s), true);
+        public void Invoke(string n, float s) => Begin(Later(n, s), true).name = n;
+        public void CancelInvoke(string n) => cos.RemoveAll(c => c.name == n);
         IEnumerator Later(string n, float s) { yield return new WaitForSeconds(s); Call(n); }
     }
 
@@ -94,6 +95,7 @@ namespace UnityEngine
     {
         internal IEnumerator e;
         internal bool inv;
+        internal string name;
         internal int frame;
         internal double until;
         internal bool Step()
