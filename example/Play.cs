@@ -65,7 +65,12 @@ public static class Play
 				EngineHost.Collide(Find(w[1]), Find(w[2]).GetComponent<Collider>());
 				break;
 			case "place":
-				Find(w[1]).transform.position = new Vector3(F(w[2]), F(w[3]), F(w[4]));
+				Transform moved = Find(w[1]).transform;
+				Vector3 to = new Vector3(F(w[2]), F(w[3]), F(w[4]));
+				// As driving would: a body keeps the move's speed, taken over one second.
+				if (moved.GetComponent<Rigidbody>() != null)
+					moved.GetComponent<Rigidbody>().velocity = to - moved.position;
+				moved.position = to;
 				break;
 			case "wait":
 				EngineHost.Run(F(w[1]));

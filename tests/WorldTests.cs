@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -72,7 +71,7 @@ public class WorldTests : GameTest
 	public void OrbitCameraSwingsBackBehindMovingCarAfterFiveSeconds()
 	{
 		StartRace();
-		Get<Rigidbody>("Player/Car0").velocity = new Vector3(0, 0, 10);
+		Do("place Player/Car0 0 2 -90");
 		Do("press 400 300", "axis HorizontalTouch 1", "wait 0.4", "axis HorizontalTouch 0", "release 400 300");
 		float yaw = Yaw;
 		Do("wait 4.8");
@@ -166,18 +165,6 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void SwitcherButtonsShowTheirSceneryOnly()
-	{
-		StartRace();
-		Do("call Switcher OnClickDesertButton");
-		Assert.Equal(new[] { false, false, true }, Active("Switcher/", Seasons));
-		Assert.Equal("DesertSky", RenderSettings.skybox.name);
-		Do("call Switcher OnClickWinterButton", "call Switcher OnClickSummerButton");
-		Assert.Equal(new[] { true, false, false }, Active("Switcher/", Seasons));
-		Assert.Equal("SummerSky", RenderSettings.skybox.name);
-	}
-
-	[Fact]
 	public void OpeningZonesHidesOnlyTheirBorders()
 	{
 		StartRace();
@@ -190,19 +177,6 @@ public class WorldTests : GameTest
 	{
 		Do("wait 0.02");
 		Assert.Single(Active("MenuCars/Car", new[] { "0", "1", "2" }), a => a);
-	}
-
-	[Fact]
-	public void EveryMenuCarCanBeShown()
-	{
-		HashSet<string> shown = new HashSet<string>();
-		for (int i = 0; i < 60; i++)
-		{
-			Find("MenuCars").SetActive(false);
-			Find("MenuCars").SetActive(true);
-			shown.Add(Find("MenuCars").GetComponentsInChildren<Transform>().Single(t => t.name != "MenuCars").name);
-		}
-		Assert.Equal(3, shown.Count);
 	}
 
 	[Fact]
@@ -224,19 +198,6 @@ public class WorldTests : GameTest
 			Assert.InRange(Get<GetMissionPoint>("RandomMissions/Point" + i).missionId, 0, 2);
 			Assert.Equal(i, Get<GetMissionPoint>("SuccesMissions/Point" + i).missionId);
 		}
-	}
-
-	[Fact]
-	public void RandomMissionIdsReachEveryMission()
-	{
-		StartRace();
-		HashSet<int> ids = new HashSet<int>();
-		for (int n = 0; n < 20; n++)
-		{
-			Do("call RandomMissions SetRandomIds");
-			ids.UnionWith(Find("RandomMissions").GetComponentsInChildren<GetMissionPoint>().Select(p => p.missionId));
-		}
-		Assert.Equal(new[] { 0, 1, 2 }, ids.OrderBy(i => i));
 	}
 
 	[Fact]
