@@ -147,7 +147,6 @@ namespace UnityEngine
         internal int n;
         internal string scene;
         public float progress => n < 10 ? n / 10f : 1;
-        public bool isDone => n >= 10;
     }
 
     public struct Touch { public Vector2 position { get; set; } public Vector2 deltaPosition { get; set; } }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static Vector3 down => new(0, -1, 0);
         public static Vector3 forward => new(0, 0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-        public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -119,7 +118,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Abs(float v) => Math.Abs(v);
     }
 
@@ -127,6 +125,5 @@ namespace UnityEngine
     {
         static readonly System.Random r = new();
         public static int Range(int min, int max) => max > min ? r.Next(min, max) : min;
-        public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
     }
 }
