@@ -17,13 +17,19 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		EngineHost.Reset();
 		File.Delete(prefs);
-		PlayerPrefs.FilePath = prefs;
-		MIBEVO_Show.IncentivizedComplited = null;
 		CnInputManager.SetAxis("HorizontalTouch", 0);
 		CnInputManager.SetAxis("VerticalTouch", 0);
 		Console.SetOut(log);
+		Relaunch();
+	}
+
+	/// <summary>A new run of the program: only what was saved to the prefs file comes back.</summary>
+	protected void Relaunch()
+	{
+		EngineHost.Reset();
+		PlayerPrefs.FilePath = prefs;
+		MIBEVO_Show.IncentivizedComplited = null;
 		Program.RegisterScenes();
 		EngineHost.LoadScene("menu");
 	}
@@ -35,13 +41,25 @@ public abstract class GameTest : IDisposable
 			Play.Run(line);
 	}
 
+	/// <summary>From the start menu to a location's race menu.</summary>
+	protected void OpenRaces(string raceType = "Career", int location = 0)
+	{
+		Do("click Canvas/StartMenu/StartButton", "click Canvas/SelectSteeringMenu/Wheel",
+			"click Canvas/SelectLocationMenu/" + raceType, "click Canvas/SelectLocationMenu/Location" + location);
+	}
+
+	/// <summary>Picks a race; the loading scene brings the game scene.</summary>
+	protected void Enter(string raceType = "Career", int race = 0, int location = 0)
+	{
+		OpenRaces(raceType, location);
+		Do("click Canvas/RaceMenu" + location + "/Races/Race" + race, "wait 0.5");
+	}
+
 	/// <summary>From the menu to a race's start: tutorial closed, countdown over.</summary>
 	protected void StartRace(string raceType = "Career", int race = 0)
 	{
-		Do("click Canvas/StartMenu/StartButton", "click Canvas/SelectSteeringMenu/Wheel",
-			"click Canvas/SelectLocationMenu/" + raceType, "click Canvas/SelectLocationMenu/Location0",
-			"click Canvas/RaceMenu0/Races/Race" + race, "wait 0.5",
-			"click GameCanvas/Tutorial/TutorialPanel/CloseButton", "wait 3.5");
+		Enter(raceType, race);
+		Do("click GameCanvas/Tutorial/TutorialPanel/CloseButton", "wait 3.5");
 	}
 
 	/// <summary>The player's car drives through these checkpoints of the track.</summary>

@@ -8,27 +8,6 @@ public class MenuTests : GameTest
 	const string Garage = "click Canvas/StartMenu/GarageButton", Next = "click Canvas/GarageMenu/RightButton";
 	const string Upgrades = "click Canvas/GarageMenu/UpgradeButton";
 
-	void Relaunch()
-	{
-		EngineHost.Reset();
-		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-		MIBEVO_Show.IncentivizedComplited = null;
-		Program.RegisterScenes();
-		EngineHost.LoadScene("menu");
-	}
-
-	void OpenRaces(string raceType, int location)
-	{
-		Do("click Canvas/StartMenu/StartButton", "click Canvas/SelectSteeringMenu/Wheel",
-			"click Canvas/SelectLocationMenu/" + raceType, "click Canvas/SelectLocationMenu/Location" + location);
-	}
-
-	void ToGame()
-	{
-		OpenRaces("Career", 0);
-		Do("click Canvas/RaceMenu0/Races/Race0", "wait 0.5");
-	}
-
 	string Shown()
 	{
 		return string.Join(",", MenuController.instance.menus.Where(m => m.activeSelf).Select(m => m.name));
@@ -141,7 +120,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void LevelButtonInGameLoadsItsRace()
 	{
-		ToGame();
+		Enter();
 		Do("call GameCanvas ShowWinMenu", "click GameCanvas/WinMenu/Levels/Level1", "wait 0.5");
 		Assert.Equal(1, PlayerData.instance.selectedRaceId);
 		Assert.False(Find("GameCanvas/WinMenu").activeSelf);
@@ -150,7 +129,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void LoadingSliderRisesUntilNamedSceneComes()
 	{
-		ToGame();
+		Enter();
 		Do("call GameCanvas OnMenuButtonClick", "wait 0.04");
 		Slider slider = Get<Slider>("Loading/LoadingSlider");
 		float before = slider.value;
@@ -289,7 +268,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void AdAfterTripToGamePaysOnce()
 	{
-		ToGame();
+		Enter();
 		Do("call GameCanvas OnMenuButtonClick", "wait 0.5", Garage, "click Canvas/GarageMenu/EarnButton");
 		Assert.Equal(40, PlayerData.instance.gold);
 	}

@@ -6,13 +6,6 @@ public class RaceTests : GameTest
 {
 	const string Close = "click GameCanvas/Tutorial/TutorialPanel/CloseButton";
 
-	void Enter(string raceType = "Career", int race = 0)
-	{
-		Do("click Canvas/StartMenu/StartButton", "click Canvas/SelectSteeringMenu/Wheel",
-			"click Canvas/SelectLocationMenu/" + raceType, "click Canvas/SelectLocationMenu/Location0",
-			"click Canvas/RaceMenu0/Races/Race" + race, "wait 0.5");
-	}
-
 	void Bot(int bot, params int[] checkpoints)
 	{
 		foreach (int k in checkpoints)

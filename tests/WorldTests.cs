@@ -154,8 +154,7 @@ public class WorldTests : GameTest
 	[Fact]
 	public void ChosenLocationsSceneryIsShown()
 	{
-		Do("click Canvas/StartMenu/StartButton", "click Canvas/SelectSteeringMenu/Wheel", "click Canvas/SelectLocationMenu/Career",
-			"click Canvas/SelectLocationMenu/Location1", "click Canvas/RaceMenu1/Races/Race0", "wait 0.5");
+		Enter("Career", 0, 1);
 		Assert.Equal(new[] { false, true, false }, Active("Switcher/", Seasons));
 		Assert.Equal("WinterSky", RenderSettings.skybox.name);
 		Assert.Equal("RGBA(0.700, 0.600, 0.600, 1.000)", RenderSettings.ambientSkyColor.ToString());
