@@ -16,14 +16,6 @@ public static class MenuScene
 {
 	static readonly string[] Params = { "Engine", "Break", "Tire", "Body", "Suspension", "Turbine" };
 
-	static int[] Ones()
-	{
-		int[] a = new int[19];
-		for (int i = 0; i < a.Length; i++)
-			a[i] = 1;
-		return a;
-	}
-
 	static Button Back(GameObject menu, UnityAction onClick)
 	{
 		return Button("BackButton", menu, onClick);
@@ -34,14 +26,6 @@ public static class MenuScene
 		PlayerData data = Add<PlayerData>("PlayerData");
 		data.locationImageSprites = new[] { new Sprite(), new Sprite(), new Sprite() };
 		data.SetLocations();
-		data.engineUpgrades = Ones();
-		data.breakUpgrades = Ones();
-		data.tireUpgrades = Ones();
-		data.bodyUpgrades = Ones();
-		data.suspensionUpgrades = Ones();
-		data.turbineUpgrades = Ones();
-		data.boughts = new bool[19];
-		data.boughts[0] = true;
 
 		GameObject cam = Obj("Main Camera").At(0, 2, -8);
 		cam.tag = "MainCamera";

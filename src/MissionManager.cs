@@ -424,6 +424,7 @@ public class MissionManager : MonoBehaviour
             {
                 Debug.Log("Показать поражение от выбывания.");
                 GameController.instance.missionManager.LoseMission();
+                return;
             }
             else
             {
@@ -535,12 +536,12 @@ public class MissionManager : MonoBehaviour
 
     public void StartNextLevel()
     {
-        currentMission++;
-        if (currentMission >= missions.Length)
+        raceId++;
+        if (raceId >= GameController.instance.raceController.races.Length)
         {
-            currentMission = 0;
+            raceId = 0;
         }
-        SetCurrentMissionId(currentMission);
+        SetCurrentMissionId(raceId);
         Initialize();
     }
 }

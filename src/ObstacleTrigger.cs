@@ -32,9 +32,10 @@ public class ObstacleTrigger : MonoBehaviour
         else if (other.CompareTag("Obstacle"))
         {
             // Touching a still-kinematic obstacle removes this one, so overlapping placements do
-            // not both stay.
+            // not both stay; the removed one stops counting as kinematic, so the other remains.
             if (other.GetComponent<Rigidbody>().isKinematic)
             {
+                rigidbody.isKinematic = false;
                 Destroy(gameObject);
             }
             else

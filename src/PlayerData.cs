@@ -160,6 +160,7 @@ public class PlayerData : MonoBehaviour
         }
         else
         {
+            Initialize();
             gold = PlayerPrefs.GetInt("GoldCurrent");
             steeringType = PlayerPrefs.GetInt("SteeringType");
             playerPoint = PlayerPrefs.GetInt("playerPoint");
@@ -199,6 +200,7 @@ public class PlayerData : MonoBehaviour
         {
             locations[i].raceComplitedCount = 0;
             locations[i].raceFreeComplitedCount = 0;
+            locations[i].raceKnockOutComplitedCount = 0;
         }
 
         // Debug builds start rich with every race unlocked.
@@ -270,7 +272,10 @@ public class PlayerData : MonoBehaviour
     {
         // Wipes every stored key, not just this class's.
         PlayerPrefs.DeleteAll();
-        Initialize();
+        gold = 0;
+        playerPoint = 0;
+        CalculateLevel();
+        LoadDefault();
 
     }
 

@@ -22,6 +22,8 @@ public class RCCAIWaypointsContainer : MonoBehaviour {
 		// Getting all waypoints.
 		for (int i = 0; i <waypoints.Count; i++) {
 			
+			if (!waypoints [i])
+				continue;
 			// Drawing them on the screen.
 			Gizmos.color = new Color (0, 1, 1, .3f);
 			Gizmos.DrawSphere (waypoints [i].transform.position, 2f);

@@ -171,9 +171,10 @@ public class RaceController : MonoBehaviour
 	private void CalculatePlaces()
 	{
 		playerPlace = 1;
-		// Loops over botsCount, not the active bots, so bots switched off by the race type can
-		// still count.
+		// Loops over botsCount; bots switched off by the race type or knocked out don't count.
 		for(int i = 1; i < GameController.instance.raceController.botsCount + 1; i++){
+			if (!bots[i - 1].gameObject.activeSelf)
+				continue;
 			if((Vector3.Distance(player.position, GameController.instance.missionManager.taskController.GetNextCheckPointPosition()) > Vector3.Distance(bots[i - 1].position, GameController.instance.missionManager.taskController.GetNextCheckPointPosition())) &&
 				(getPoints[i] == getPoints[0]) && (laps[i] == laps[0])
 				||
@@ -190,6 +191,8 @@ public class RaceController : MonoBehaviour
 		Vector3 next = GameController.instance.missionManager.taskController.GetNextCheckPointPosition();
 		for (int i = 0; i < GameController.instance.raceController.botsCount + 1; i++) {
 			Transform other = i == 0 ? player : bots[i - 1];
+			if (!other.gameObject.activeSelf)
+				continue;
 			if (i != botId + 1 && ((Vector3.Distance(bots[botId].position, next) > Vector3.Distance(other.position, next) && (getPoints[i] == getPoints[botId + 1]) && (laps[i] == laps[botId + 1]))
 				|| ((getPoints[i] > getPoints[botId + 1]) && (laps[i] == laps[botId + 1])) || (laps[i] > laps[botId + 1]))) {
 				place++;

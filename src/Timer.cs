@@ -78,6 +78,7 @@ public class Timer : MonoBehaviour
         }
 
         TimerGO.SetActive(false);
+        timerCoroutine = null;
         TimeEnd();
     }
 

@@ -139,16 +139,19 @@ public class RaceTests : GameTest
 		Assert.Equal(110, PlayerData.instance.gold);
 		Assert.Equal(1, PlayerData.instance.locations[0].raceComplitedCount);
 		Assert.DoesNotContain("RateUs: prompt", log.ToString());
+		Get<RaceController>("Race").races[1].trackId = 2;
 		Do("click GameCanvas/WinMenu/NextButton");
 		Assert.False(Shown("WinMenu"));
-		Assert.Equal("R 1 - T 1", Text("DebugMissionText"));
+		Assert.Equal("R 1 - T 2", Text("DebugMissionText"));
 		Assert.Equal(1, PlayerData.instance.selectedRaceId);
-		Assert.Equal("(400.0, 2.0, -100.0)", Find("Player/Car0").transform.position.ToString());
+		Assert.Equal("(800.0, 2.0, -100.0)", Find("Player/Car0").transform.position.ToString());
 		Do("wait 3.5");
-		Win(1);
+		Win(2);
 		Assert.Equal("140", Text("WinMenu/RewardText"));
 		Assert.Equal(250, PlayerData.instance.gold);
-		Do("click GameCanvas/WinMenu/MenuButton", "wait 0.5");
+		Do("click GameCanvas/WinMenu/NextButton");
+		Assert.Equal("R 2 - T 2", Text("DebugMissionText"));
+		Do("call GameCanvas OnMenuButtonClick", "wait 0.5");
 		Assert.Null(EngineHost.Find("GameCanvas"));
 		Assert.True(Find("Canvas/StartMenu").activeSelf);
 	}
@@ -199,6 +202,9 @@ public class RaceTests : GameTest
 		Assert.Equal("1/3", Text("LapText"));
 		Assert.Equal(3, MissionManager.GetActiveBotsCount());
 		Assert.False(Find("Race/Bot3").activeSelf);
+		// Behind every bot's start, the parked bots don't count.
+		Do("place Player/Car0 0 2 -130", "wait 0.5");
+		Assert.Equal("4", Text("PlaceText"));
 		Pass(0, 0, 1, 2);
 		Assert.Equal("2/3", Text("LapText"));
 		Assert.Equal(2, MissionManager.GetActiveBotsCount());
@@ -215,6 +221,18 @@ public class RaceTests : GameTest
 		Assert.False(Shown("LoseMenu"));
 		Bot(2, 0, 1, 2);
 		Assert.True(Shown("LoseMenu"));
+	}
+
+	// The tester's lap end with the player behind all three bots: the loss ends the race.
+	[Fact]
+	public void KnockOutLapEndedInLastPlaceStopsTheRace()
+	{
+		StartRace("KnockOut");
+		for (int b = 0; b < 3; b++)
+			Bot(b, 0, 1);
+		Do("call Missions CompliteCurrentMission");
+		Assert.True(Shown("LoseMenu"));
+		Assert.Equal("1/3", Text("LapText"));
 	}
 
 	[Fact]
