@@ -119,23 +119,17 @@ public class GarageMenu : MonoBehaviour {
     {
         isBought = PlayerData.instance.boughts[curItem];
         engineText.text = PlayerData.instance.engineUpgrades[curItem].ToString() + ".00";
-        float calcValue = (float)PlayerData.instance.engineUpgrades[curItem];
-        engineSlider.value = calcValue / 10f;
+        engineSlider.value = PlayerData.instance.engineUpgrades[curItem] / 10f;
         breakText.text = PlayerData.instance.breakUpgrades[curItem].ToString() + ".00";
-        calcValue = (float)PlayerData.instance.breakUpgrades[curItem];
-        breakSlider.value = calcValue / 10f;
+        breakSlider.value = PlayerData.instance.breakUpgrades[curItem] / 10f;
         tireText.text = PlayerData.instance.tireUpgrades[curItem].ToString() + ".00";
-        calcValue = (float)PlayerData.instance.tireUpgrades[curItem];
-        tireSlider.value = calcValue / 10f;
+        tireSlider.value = PlayerData.instance.tireUpgrades[curItem] / 10f;
         bodyText.text = PlayerData.instance.bodyUpgrades[curItem].ToString() + ".00";
-        calcValue = (float)PlayerData.instance.bodyUpgrades[curItem];
-        bodySlider.value = calcValue / 10f;
+        bodySlider.value = PlayerData.instance.bodyUpgrades[curItem] / 10f;
         suspensionText.text = PlayerData.instance.suspensionUpgrades[curItem].ToString() + ".00";
-        calcValue = (float)PlayerData.instance.suspensionUpgrades[curItem];
-        suspensionSlider.value = calcValue / 10f;
+        suspensionSlider.value = PlayerData.instance.suspensionUpgrades[curItem] / 10f;
         turbineText.text = PlayerData.instance.turbineUpgrades[curItem].ToString() + ".00";
-        calcValue = (float)PlayerData.instance.turbineUpgrades[curItem];
-        turbineSlider.value = calcValue / 10f;
+        turbineSlider.value = PlayerData.instance.turbineUpgrades[curItem] / 10f;
 
         // Viewing an owned car also selects it for racing.
         if (isBought)

@@ -17,9 +17,9 @@ public class PlayerData : MonoBehaviour
             if (_instance == null)
                 _instance = new PlayerData();
 
-            return PlayerData._instance;
+            return _instance;
         }
-        set { PlayerData._instance = value; }
+        set { _instance = value; }
     }
 
     public string loadSceneName = string.Empty;
@@ -172,7 +172,7 @@ public class PlayerData : MonoBehaviour
             {
                 // Keys are built per car index, such as "engine3", so reordering cars shifts saved
                 // upgrades.
-                boughts[i] = PlayerPrefs.GetInt("boughts" + i) == 1 ? true : false;
+                boughts[i] = PlayerPrefs.GetInt("boughts" + i) == 1;
                 engineUpgrades[i] = PlayerPrefs.GetInt("engine" + i);
                 breakUpgrades[i] = PlayerPrefs.GetInt("break" + i);
                 tireUpgrades[i] = PlayerPrefs.GetInt("tire" + i);
@@ -181,7 +181,7 @@ public class PlayerData : MonoBehaviour
                 turbineUpgrades[i] = PlayerPrefs.GetInt("turbine" + i);
             }
             selectedRaceId = PlayerPrefs.GetInt("selectedRaceId");
-            tutorialShow = PlayerPrefs.GetInt("tutorialShow") == 1 ? true : false;
+            tutorialShow = PlayerPrefs.GetInt("tutorialShow") == 1;
 
             // Career, free and knock-out counts are read per location.
             for (int i = 0; i < locations.Length; i++)

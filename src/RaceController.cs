@@ -134,8 +134,8 @@ public class RaceController : MonoBehaviour
                 var curCarController = aiControllers[i].GetComponent<RCCCarControllerV2>();
                 curCarController.maxspeed += 30 + raceId * 2;
                 curCarController.engineTorque += 1000 + raceId * 600;
-                curCarController.steerHelper = (float)raceId / (float)PlayerData.instance.countLevels * 0.3f;
-                curCarController.downForce += curCarController.downForce / 10 + (float)raceId / (float)PlayerData.instance.countLevels * curCarController.downForce * 0.5f;
+                curCarController.steerHelper = (float)raceId / PlayerData.instance.countLevels * 0.3f;
+                curCarController.downForce += curCarController.downForce / 10 + (float)raceId / PlayerData.instance.countLevels * curCarController.downForce * 0.5f;
             }
 		}
 	}

@@ -14,7 +14,6 @@ public class SuccesMissionIds : MonoBehaviour {
 
     public void SetSuccesIds()
     {
-        int count = GameController.instance.missionManager.missions.Length;
         for (int i = 0; i < missions.Length; i++)
         {
             missions[i].missionId = i;

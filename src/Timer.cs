@@ -70,7 +70,7 @@ public class Timer : MonoBehaviour
 
         // Each value is shown and then waited on, so a duration of 3 shows 3, 2, 1 and ends after
         // three seconds. A duration of zero or less ends at once.
-        while (startTime > 00)
+        while (startTime > 0)
         {
             SetTimeText();
             yield return time;

@@ -288,19 +288,12 @@ public class UpgradesMenu : MonoBehaviour
     }
     void SetSliders()
     {
-        float val;
-        val = PlayerData.instance.engineUpgrades[garage.curItem];
-        SetSlider(0, val);
-        val = PlayerData.instance.breakUpgrades[garage.curItem];
-        SetSlider(1, val);
-        val = PlayerData.instance.tireUpgrades[garage.curItem];
-        SetSlider(2, val);
-        val = PlayerData.instance.bodyUpgrades[garage.curItem];
-        SetSlider(3, val);
-        val = PlayerData.instance.suspensionUpgrades[garage.curItem];
-        SetSlider(4, val);
-        val = PlayerData.instance.turbineUpgrades[garage.curItem];
-        SetSlider(5, val);
+        SetSlider(0, PlayerData.instance.engineUpgrades[garage.curItem]);
+        SetSlider(1, PlayerData.instance.breakUpgrades[garage.curItem]);
+        SetSlider(2, PlayerData.instance.tireUpgrades[garage.curItem]);
+        SetSlider(3, PlayerData.instance.bodyUpgrades[garage.curItem]);
+        SetSlider(4, PlayerData.instance.suspensionUpgrades[garage.curItem]);
+        SetSlider(5, PlayerData.instance.turbineUpgrades[garage.curItem]);
     }
 
     void SetSlider(int id, float value)
