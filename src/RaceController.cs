@@ -78,7 +78,7 @@ public class RaceController : MonoBehaviour
 			case PlayerData.RaceType.KNOCK_OUT_RACE:
 				// Knock-out always runs three bots and three loops; fewer bots are used if fewer
 				// exist.
-				ActivateBots(3);
+				ActivateBots(PlayerData.BOT_AMOUNT_IN_KNOCK_RACE);
 				GameController.instance.missionManager.SetLoopsCount(3);
 				break;
 			case PlayerData.RaceType.CAREER:
