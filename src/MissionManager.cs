@@ -41,7 +41,7 @@ public class MissionManager : MonoBehaviour
     [HideInInspector]
     public Mission thisMission;
     private int missionIndex;
-    public int currentMission { get; private set; }//temp
+    public int currentMission { get; private set; }
     public MissionType currentMissionType { get; private set; }
     public int currentProgress { get; private set; }
     [HideInInspector]
@@ -175,7 +175,7 @@ public class MissionManager : MonoBehaviour
         Initialize();
     }
 
-    private void LoadCurrentMission()//temp
+    private void LoadCurrentMission()
     {
         missionIndex = 0;
         // The early return only happens in debug builds; in release a negative index fails on the
@@ -189,8 +189,8 @@ public class MissionManager : MonoBehaviour
         thisMultiMission = missions[currentMission];
         thisMission = thisMultiMission.multiMission[missionIndex];
         // Lap count comes from the race entry and overrides the value stored on the mission.
-        thisMission.progressToFinish = GameController.instance.raceController.races[raceId].lapCount;//temp
-        GameController.instance.gameMenu.SetLapText(1, thisMission.progressToFinish);//temp
+        thisMission.progressToFinish = GameController.instance.raceController.races[raceId].lapCount;
+        GameController.instance.gameMenu.SetLapText(1, thisMission.progressToFinish);
         GameController.instance.gameMenu.SetDebugMissionText("R " + raceId.ToString() + " - T " + currentMission.ToString());
 
     }
@@ -355,7 +355,7 @@ public class MissionManager : MonoBehaviour
 
     #region PUBLIC_FUNCTIONS
     [ContextMenu("CompliteCurrentMission")]//for tester
-    public void CompliteCurrentMission()//temp
+    public void CompliteCurrentMission()
     {
         ChangeMissionProgress(1);
     }
@@ -545,7 +545,6 @@ public class MissionManager : MonoBehaviour
         Initialize();
     }
 }
-//temp
 [System.Serializable]
 public class Race
 {
