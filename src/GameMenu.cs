@@ -93,7 +93,7 @@ public class GameMenu : MonoBehaviour
         finalTimeText.text = time.ToString();
     }
 
-    public void SerFinalPlace(int place)
+    public void SetFinalPlace(int place)
     {
         finalPlaceText.text = place.ToString();
     }

@@ -30,7 +30,7 @@ public class RaceController : MonoBehaviour
 	public int timer;
 	[HideInInspector]
 	public bool isTimerActive = true;
-	private WaitForSeconds time0 = new WaitForSeconds(1f);
+	private WaitForSeconds oneSecond = new WaitForSeconds(1f);
 	public CarInfos[] botsCarsInfos;
 	private bool isInvertTime;
 	[HideInInspector]
@@ -219,18 +219,18 @@ public class RaceController : MonoBehaviour
 
     IEnumerator Tick()
     {
-		int timerH = timer;
+		int shownTime = timer;
         while (isTimerActive)
         {
-            yield return time0;
+            yield return oneSecond;
             timer++;
-			timerH = timer;
+			shownTime = timer;
 			if(isInvertTime){
 				// Remaining time = timeToLap × lapCount − elapsed. For example, 60 s × 3 laps
 				// after 50 s shows 130. It can go negative.
-				timerH = GameController.instance.missionManager.missions[GameController.instance.missionManager.currentMission].timeToLap * races[GameController.instance.missionManager.raceId].lapCount - timerH;
+				shownTime = GameController.instance.missionManager.missions[GameController.instance.missionManager.currentMission].timeToLap * races[GameController.instance.missionManager.raceId].lapCount - shownTime;
 			}
-            GameController.instance.gameMenu.SetTimerText(timerH);
+            GameController.instance.gameMenu.SetTimerText(shownTime);
         }
     }
 
@@ -261,7 +261,7 @@ public class RaceController : MonoBehaviour
 
     public void ShowFinalPlace(int place)
     {
-        GameController.instance.gameMenu.SerFinalPlace(place);
+        GameController.instance.gameMenu.SetFinalPlace(place);
     }
 
     /// <summary>
