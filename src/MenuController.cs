@@ -12,7 +12,7 @@ public class MenuController : MonoBehaviour {
     public Vector3 cameraStartPosition;
     [HideInInspector]
     public Quaternion cameraStartRotation;
-	private Action _moveToLeft;
+	private Action _noMove;
 	public Action MoveToLeft;
 	public Action MoveToRight;
 	
@@ -34,9 +34,9 @@ public class MenuController : MonoBehaviour {
 	/// garage handlers are added.
 	/// </summary>
 	void Awake(){
-		_moveToLeft = () => { };
-		MoveToLeft = _moveToLeft;
-		MoveToRight = _moveToLeft;
+		_noMove = () => { };
+		MoveToLeft = _noMove;
+		MoveToRight = _noMove;
 		MoveToLeft += () => {
 			garageMenu.MoveToLeft();
 		};
@@ -142,14 +142,14 @@ public class MenuController : MonoBehaviour {
 	{
 		WaitForSeconds time = new WaitForSeconds (1);
 		while (enabled) {
-			SetActiveEarButtons(MIBEVO_Show.IncentivizedAvailable);
+			SetActiveEarnButtons(MIBEVO_Show.IncentivizedAvailable);
 			yield return time;
 			garageMenu.UpdateGoldText ();
 			upgradeMenu.UpdateGoldText ();
 		}
 	}
 	
-	private void SetActiveEarButtons(bool isActive)
+	private void SetActiveEarnButtons(bool isActive)
 	{
 		for (int i = 0; i < EarnButtons.Length; i++) {
 			if (isEarnButtonNeeded) {
